@@ -1,0 +1,89 @@
+using Character;
+using Map.Locations.Data;
+using Map.Locations.Grid.Locations.Grid;
+using UnityEngine;
+using Utils;
+using View.Arrow;
+
+namespace GameLoop
+{
+    public class MoveManager : Singleton<MoveManager>
+    {
+        public bool MoveEnabled;
+        /// <summary>
+        /// (-1,-1) marks that no start cell is chosen.
+        /// </summary>
+        private static readonly Vector2Int Empty = new Vector2Int(-1, -1);
+
+        [SerializeField] private Vector2Int startPosition = Empty;
+
+        [SerializeField] private Vector2 mousePos;
+        [SerializeField] private Vector2 barrierPosition;
+        [SerializeField] private Camera mainCamera;
+
+        private ArrowRenderer arrowRenderer;
+        private CharacterManager characterManager;
+        private GameManager gameManager;
+
+        public bool isMovingByAction;
+        private GridManager gridManager;
+        public BarrierType BarrierType;
+
+        private void Start()
+        {
+            gridManager = Singleton<GridManager>.Instance;
+            arrowRenderer = Singleton<ArrowRenderer>.Instance;
+            characterManager = Singleton<CharacterManager>.Instance;
+            gameManager = Singleton<GameManager>.Instance;
+        }
+
+        public void ShowMove(CharacterStats stats)
+        {
+            MoveEnabled = true;
+        }
+
+        private void MoveByBarrier(Vector2Int pos)
+        {
+            var location = gridManager.GetLocation(pos);
+            // Barriers can only go on unowned cells; an owned cell leaves the stage waiting.
+            if (location.PlayerId == -1)
+            {
+                location.Barrier = BarrierType;
+                BarrierType = BarrierType.None;
+                gameManager.NextStage();
+            }
+        }
+
+        private void ClearPosition()
+        {
+            arrowRenderer.Clear();
+            startPosition = Empty;
+        }
+
+        public bool CanMove(Vector2Int from, Vector2Int to, CharacterStats stats)
+        {
+            // Chebyshev distance, so diagonals count as one step; for example, (2,2) to (3,3)
+            // gives 1.
+            var distance = Mathf.Max(Mathf.Abs(from.x - to.x), Mathf.Abs(from.y - to.y));
+
+            // Staying still is never allowed, since distance must be exactly 1.
+            return gridManager.CanMoveTroops(from, to, stats.PlayerId) &&
+                   distance == 1;
+        }
+
+        public void Move(Vector2Int from, Vector2Int to, CharacterStats stats)
+        {
+            var playerId = stats.PlayerId;
+
+            var fromLocation = gridManager.GetCell(from).Data;
+            var toLocation = gridManager.GetCell(to).Data;
+
+            // Troops are added to the target, which only holds the mover's or no troops, so no
+            // battle happens here.
+            toLocation.TroopsCount += fromLocation.TroopsCount;
+            toLocation.PlayerId = playerId;
+            // The source becomes unowned and loses any barrier.
+            fromLocation.Clear();
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Utils
+{
+    /// <summary>
+    /// Declares no members, so it provides nothing to call.
+    /// </summary>
+    public class DebugUtils
+    {
+    }
+}

@@ -1,0 +1,127 @@
+using System.Collections;
+using System.Collections.Generic;
+using GameLoop;
+using Map.Locations.Data;
+using Map.Locations.Grid;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Serialization;
+using Utils;
+
+namespace View
+{
+    /// <summary>
+    /// Map cell: highlight sprite, click forwarding, battle effect, mushroom marker, and which
+    /// player's troop view is visible.
+    /// </summary>
+    public class GridView : MonoBehaviour, IPointerClickHandler
+    {
+        [SerializeField]
+        private List<GridCellView> gridCellViews;
+        [SerializeField]
+        private GridCell gridCell;
+        [SerializeField]
+        private Sprite highlightSprite;
+        [SerializeField]
+        private SpriteRenderer spriteRenderer;
+        [SerializeField]
+        private float BattleDelay;
+        [SerializeField]
+        private GameObject BattleObject;
+        [SerializeField]
+        private GameObject MushroomObject;
+
+        private MoveManager moveManager;
+        private SpawnManager spawnManager;
+        
+        /// <summary>
+        /// Starts at 0, so a newly owned cell with 0 troops shows no troop view until its count
+        /// changes.
+        /// </summary>
+        private int previousCount;
+        private bool highlighted;
+        private bool inBattle;
+        
+        private void Start()
+        {
+            spawnManager = Singleton<SpawnManager>.Instance;
+            moveManager = Singleton<MoveManager>.Instance;
+        }
+
+        public void Highlight(bool highlighted)
+        {
+            this.highlighted = highlighted;
+            if (highlighted)
+            {
+                spriteRenderer.sprite = highlightSprite;
+                return;
+            }
+            spriteRenderer.sprite = null;
+        }
+        
+        /// <summary>
+        /// Every click on this cell goes to both the move and the spawn manager, in that order.
+        /// </summary>
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            moveManager.PositionClicked(gridCell.gridPos);
+            spawnManager.PositionClicked(gridCell.gridPos);
+        }
+
+        private void Update()
+        {
+            if (gridCell.Data == null)
+                return;
+            
+            // The flag is consumed (set back to false) so a battle starts the effect once.
+            // inBattle holds off troop updates until BattleWithDelay ends.
+            if (gridCell.Data.InBattle == true)
+            {
+                gridCell.Data.InBattle = false;
+                inBattle = true;
+                
+                foreach (GridCellView view in gridCellViews)
+                {
+                    view.gameObject.SetActive(false);
+                }
+                
+                BattleObject.SetActive(true);
+                
+                StartCoroutine(BattleWithDelay());
+            }
+
+            MushroomObject.SetActive(gridCell.Data.Barrier == BarrierType.Mushroom);
+            
+            if (gridCell.Data.PlayerId == -1 || inBattle)
+                return;
+
+            if (gridCell.Data.TroopsCount == previousCount)
+                return;
+            
+            previousCount = gridCell.Data.TroopsCount;
+            
+            
+            foreach (GridCellView view in gridCellViews)
+            {
+                view.gameObject.SetActive(false);
+            }
+
+            // PlayerId indexes gridCellViews directly, so the list needs one view per player id,
+            // in id order.
+            var view1 = gridCellViews[gridCell.Data.PlayerId];
+            view1.gameObject.SetActive(true);
+            view1.Data = gridCell.Data;
+        }
+
+        /// <summary>
+        /// WaitForSeconds uses scaled time, so while paused at a 0.001 time scale the battle effect
+        /// lasts about 1000 times longer.
+        /// </summary>
+        private IEnumerator BattleWithDelay()
+        {
+            yield return new WaitForSeconds(BattleDelay);
+            inBattle = false;
+            BattleObject.SetActive(false);
+        }
+    }
+}
