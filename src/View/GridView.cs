@@ -5,7 +5,6 @@ using Map.Locations.Data;
 using Map.Locations.Grid;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.Serialization;
 using Utils;
 
 namespace View

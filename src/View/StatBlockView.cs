@@ -1,5 +1,4 @@
 using Character;
-using EasyUI.Toast;
 using UnityEngine;
 
 namespace View
