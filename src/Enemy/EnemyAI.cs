@@ -97,5 +97,29 @@ namespace Enemy
 
             spawnManager.SpawnTroops(stats, position);
         }
+
+        /// <summary>
+        /// Moves the first of the bot's stacks that can go one step, trying NeighbourOffsets in
+        /// order. With no legal move nothing happens.
+        /// </summary>
+        public void Move()
+        {
+            var stats = characterManager.GetStatsByPlayerId(PlayerId);
+            foreach (var from in gridManager.GetCells())
+            {
+                var location = gridManager.GetLocation(from);
+                if (location.PlayerId != PlayerId || location.TroopsCount == 0)
+                    continue;
+
+                foreach (var offset in NeighbourOffsets)
+                {
+                    if (moveManager.CanMove(from, from + offset, stats))
+                    {
+                        moveManager.Move(from, from + offset, stats);
+                        return;
+                    }
+                }
+            }
+        }
     }
 }

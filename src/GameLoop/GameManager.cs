@@ -204,7 +204,8 @@ namespace GameLoop
                 currentStats.Tree <= 0)
             {
                 winMessage.gameObject.SetActive(true);
-                winMessage.text = $"Player {currentStats.PlayerId + 1} Wins!";
+                var winnerId = currentStats.PlayerId == 0 ? 1 : 0;
+                winMessage.text = $"Player {winnerId + 1} Wins!";
                 endScreen.gameObject.SetActive(true);
             }
 

@@ -2,6 +2,7 @@ using Character;
 using Map.Locations.Data;
 using Map.Locations.Grid.Locations.Grid;
 using UnityEngine;
+using UnityEngine.InputSystem;
 using Utils;
 using View.Arrow;
 
@@ -40,6 +41,59 @@ namespace GameLoop
         public void ShowMove(CharacterStats stats)
         {
             MoveEnabled = true;
+        }
+
+        /// <summary>
+        /// A waiting barrier goes first. Otherwise the first click picks one of the player's
+        /// stacks and the next one moves it there, or clears the choice when it can't.
+        /// </summary>
+        public void PositionClicked(Vector2Int pos)
+        {
+            if (BarrierType != BarrierType.None)
+            {
+                MoveByBarrier(pos);
+                return;
+            }
+
+            if (!MoveEnabled && !isMovingByAction)
+            {
+                return;
+            }
+
+            var stats = characterManager.GetCurrentStats();
+            if (startPosition == Empty)
+            {
+                var location = gridManager.GetLocation(pos);
+                if (location != null && location.PlayerId == stats.PlayerId && location.TroopsCount > 0)
+                {
+                    startPosition = pos;
+                }
+
+                return;
+            }
+
+            if (!CanMove(startPosition, pos, stats))
+            {
+                ClearPosition();
+                return;
+            }
+
+            Move(startPosition, pos, stats);
+            ClearPosition();
+            MoveEnabled = false;
+            isMovingByAction = false;
+            gameManager.NextStage();
+        }
+
+        private void Update()
+        {
+            if (startPosition == Empty)
+            {
+                return;
+            }
+
+            mousePos = mainCamera.ScreenToWorldPoint(Mouse.current.position.ReadValue());
+            arrowRenderer.Draw(gridManager.GridToWorld(startPosition), mousePos);
         }
 
         private void MoveByBarrier(Vector2Int pos)

@@ -14,7 +14,7 @@ using GridManager = Map.Locations.Grid.Locations.Grid.GridManager;
 namespace GameLoop
 {
     /// <summary>
-    /// Resolves fights between each occupied cell and every neighbouring cell that holds troops,
+    /// Resolves fights between each occupied cell and every neighbouring enemy stack,
     /// then advances the game stage after Delay seconds.
     /// </summary>
     public class TroopsBattler : Singleton<TroopsBattler>
@@ -45,9 +45,9 @@ namespace GameLoop
                 // in this loop is skipped.
                 if (location.PlayerId != -1 && location.TroopsCount != 0)
                 {
-                    // Neighbours are filtered by troop count only, not by owner.
+                    // Attackers are the neighbouring stacks of the other player.
                     var attackers = gridManager.GetNeighbours(coord)
-                        .Where(n => n.TroopsCount > 0)
+                        .Where(n => n.TroopsCount > 0 && n.PlayerId != location.PlayerId)
                         .ToList();
 
                     if (attackers.Count != 0)

@@ -51,6 +51,20 @@ namespace View
             PlayPop();
         }
 
+        /// <summary>
+        /// Scales the counter up to popScale and back within popDuration.
+        /// </summary>
+        private void PlayPop()
+        {
+            var popTween = LeanTween.value(gameObject, 0f, 1f, popDuration)
+                .setOnUpdate(t =>
+                {
+                    float scale = Mathf.Lerp(1f, popScale, 1f - Mathf.Abs(2f * t - 1f));
+                    transform.localScale = Vector3.one * scale;
+                });
+            leanTweenIdKeeper.Add(popTween);
+        }
+
         void OnValueUpdated(float value)
         {
             // Rounded to whole numbers, e.g. 3.6 on the way from 2 to 5 shows 4.

@@ -32,5 +32,23 @@ namespace Backgrounds.Parallax
             confinerMin = bounds.min;
             confinerMax = bounds.max;
         }
+
+        /// <summary>
+        /// Moves each layer by the confined camera's movement since the last frame, times its
+        /// speedFactor.
+        /// </summary>
+        private void LateUpdate()
+        {
+            var cameraPos = camera.transform.position;
+            cameraPos.x = Mathf.Clamp(cameraPos.x, confinerMin.x, confinerMax.x);
+            cameraPos.y = Mathf.Clamp(cameraPos.y, confinerMin.y, confinerMax.y);
+            var delta = cameraPos - lastCameraPos;
+            lastCameraPos = cameraPos;
+
+            foreach (var layer in layers)
+            {
+                layer.layer.position += delta * layer.speedFactor;
+            }
+        }
     }
 }

@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 namespace GameLoop.Suspicion
 {
     /// <summary>
-    /// Shows its text in the shared Tooltip when the pointer enters.
+    /// Shows its text in the shared Tooltip while the pointer is over it.
     /// </summary>
     public class HoverTooltip : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
     {
@@ -17,6 +17,7 @@ namespace GameLoop.Suspicion
 
         public void OnPointerExit(PointerEventData eventData)
         {
+            Tooltip.Instance.Hide();
         }
     }
 }

@@ -59,8 +59,13 @@ namespace Map.Locations.Grid.Locations.Grid
 
         public void LoadData(GridData data)
         {
-            // Builds a fresh set of cells and overwrites the dictionary entries; the previously
-            // instantiated cell objects stay in the scene.
+            // Removes the old cell objects, then builds a fresh set of cells.
+            foreach (var cell in cells.Values)
+            {
+                Destroy(cell.gameObject);
+            }
+
+            cells.Clear();
             InitGrid();
 
             foreach (var gridData in data.gridData)
@@ -91,6 +96,34 @@ namespace Map.Locations.Grid.Locations.Grid
                     cells[gridPos] = cell;
                 }
             }
+        }
+
+        public Vector3 GridToWorld(Vector2Int gridPos)
+        {
+            return new Vector3(gridPos.x * CellSize, gridPos.y * CellSize, 0f) + Offset;
+        }
+
+        /// <summary>
+        /// The data of the existing cells around pos; pos itself only with addSelf.
+        /// </summary>
+        public List<LocationData> GetNeighbours(Vector2Int pos, bool addSelf = false)
+        {
+            var neighbours = new List<LocationData>();
+            foreach (var offset in NeighbourOffsets)
+            {
+                if (offset == Vector2Int.zero && !addSelf)
+                {
+                    continue;
+                }
+
+                var location = GetLocation(pos + offset);
+                if (location != null)
+                {
+                    neighbours.Add(location);
+                }
+            }
+
+            return neighbours;
         }
 
         public List<Vector2Int> GetCells()
