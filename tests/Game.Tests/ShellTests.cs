@@ -139,6 +139,7 @@ namespace Game.Tests
             Host.MoveMouse(new Vector2(4f, 4f));
             Host.Run(0.1f);
             Assert.True(head.gameObject.activeSelf && head.position == new Vector3(4f, 4f, 0f));
+            Assert.True(arrow.Cast<Transform>().First(t => t != head).position == new Vector3(2f, 4f, 0f));
         }
     }
 }
