@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using Character;
@@ -32,6 +33,12 @@ namespace Game.Tests
                 MainMenu.Instance.VersusBots();
             else
                 MainMenu.Instance.HotSpot();
+        }
+
+        public static void EmptySaveFolder()
+        {
+            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests");
+            Directory.Delete(Application.persistentDataPath, true);
         }
 
         public static void Empty() => Host.Start(("Empty", () => { }));

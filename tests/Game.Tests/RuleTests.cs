@@ -77,7 +77,7 @@ namespace Game.Tests
         [Fact]
         public void SaveManagerSkipsMissingFilesAndRefusesAnotherDataType()
         {
-            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid());
+            Play.EmptySaveFolder();
             Play.Start();
             var save = SaveManager.Instance;
             Play.Put(1, 1, 0, 2);

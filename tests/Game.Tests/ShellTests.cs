@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using Example;
@@ -60,7 +59,7 @@ namespace Game.Tests
         [Fact]
         public void SaveWritesTheFieldFileAndLoadRebuildsTheBoard()
         {
-            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid());
+            Play.EmptySaveFolder();
             Play.Start();
             Play.Put(1, 1, 0, 3);
             GridManager.Instance.AddBarrier(new Vector2Int(3, 3), BarrierType.Mushroom);
