@@ -292,7 +292,14 @@ namespace UnityEngine
                     routines.Remove(r);
             }
 
-            LeanTween.Tick(Time.deltaTime);
+            try
+            {
+                LeanTween.Tick(Time.deltaTime);
+            }
+            catch (Exception e)
+            {
+                Debug.LogError(e);
+            }
 
             foreach (var b in running.Where(b => b && b.enableCalled))
                 Call(b, "LateUpdate");
