@@ -182,8 +182,8 @@ namespace UnityEngine
                     DestroyNow(child.gameObject);
                 foreach (var component in go.components.ToList())
                     DestroyNow(component);
-                go.transform.SetParent(null);
                 go.destroyed = true;
+                go.transform.SetParent(null);
                 objects.Remove(go);
                 return;
             }

@@ -65,7 +65,6 @@ namespace Map.Locations.Grid.Locations.Grid
                 Destroy(cell.gameObject);
             }
 
-            cells.Clear();
             InitGrid();
 
             foreach (var gridData in data.gridData)
