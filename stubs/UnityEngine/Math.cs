@@ -134,7 +134,6 @@ namespace UnityEngine
 
         public static implicit operator Vector4(Vector2 v) => new(v.x, v.y, 0f, 0f);
         public static implicit operator Vector2(Vector4 v) => new(v.x, v.y);
-        public override string ToString() => $"({x:F2}, {y:F2}, {z:F2}, {w:F2})";
     }
 
     /// <summary>
@@ -231,9 +230,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        private static System.Random random = new();
-
-        public static void InitState(int seed) => random = new System.Random(seed);
+        private static readonly System.Random random = new();
 
         /// <summary>
         /// From 0 to 1.

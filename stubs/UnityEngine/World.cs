@@ -118,7 +118,7 @@ namespace UnityEngine
                     Call(b, "Awake");
                 }
 
-                if (!b.enableCalled && b && b.gameObject.activeInHierarchy)
+                if (!b.enableCalled && b.gameObject.activeInHierarchy)
                 {
                     b.enableCalled = true;
                     Call(b, "OnEnable");
