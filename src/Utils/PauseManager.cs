@@ -35,6 +35,7 @@ namespace Utils
             if (restartAction.triggered)
             {
                 // Reloads by build index, so the active scene must be in the build settings.
+                Time.timeScale = 1f;
                 SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
             }
         }

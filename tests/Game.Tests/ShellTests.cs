@@ -35,10 +35,12 @@ namespace Game.Tests
 
             var grid = GridManager.Instance;
             Play.Stats(0).Food = 1;
+            Host.Press(pause.pauseAction);
+            Host.Run(0.1f);
             Host.Press(pause.restartAction);
             Host.Run(0.1f);
             Assert.NotSame(grid, GridManager.Instance);
-            Assert.Equal(10, Play.Stats(0).Food);
+            Assert.Equal((10, 1f), (Play.Stats(0).Food, Time.timeScale));
         }
 
         [Fact]
