@@ -193,6 +193,12 @@ namespace Game.Tests
             Assert.Equal((0, 1, 6, 7), (stats.Gold, stats.EventCount, stats.SpawnRate, stats.Food));
             Assert.Equal("Player 2 Loses!", Play.Text("WinMessage"));
             Assert.True(Play.Object("EndScreen").activeSelf);
+
+            stats = Play.Stats(0);
+            Raise(11);
+            Assert.Equal((2, 2), (stats.Gold, stats.SpawnRate));
+            Raise(30);
+            Assert.Equal("Player 1 Loses!", Play.Text("WinMessage"));
         }
 
         [Fact]

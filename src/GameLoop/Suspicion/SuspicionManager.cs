@@ -20,9 +20,10 @@ namespace GameLoop.Suspicion
         [SerializeField] private int food;
 
         /// <summary>
-        /// Holds one flag per threshold so each tier fires once. Entries exist only after Start.
+        /// Holds one flag per threshold for each player, indexed by PlayerId, so each tier fires
+        /// once per player. Entries exist only after Start.
         /// </summary>
-        public List<bool> filled = new List<bool>(8);
+        public List<List<bool>> filled = new List<List<bool>> { new List<bool>(8), new List<bool>(8) };
 
         private void Start()
         {
@@ -31,7 +32,8 @@ namespace GameLoop.Suspicion
 
             for (int i = 0; i < 8; i++)
             {
-                filled.Add(false);
+                filled[0].Add(false);
+                filled[1].Add(false);
             }
         }
 
@@ -41,6 +43,8 @@ namespace GameLoop.Suspicion
         /// </summary>
         public void SuspicionLevel(CharacterStats stats)
         {
+            var filled = this.filled[stats.PlayerId];
+
             // The gold, all and food amounts come from the inspector.
             if (stats.Suspicion > 5 && !filled[0])
             {
