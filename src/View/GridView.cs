@@ -34,10 +34,11 @@ namespace View
         private SpawnManager spawnManager;
         
         /// <summary>
-        /// Starts at 0, so a newly owned cell with 0 troops shows no troop view until its count
-        /// changes.
+        /// The count and owner last shown; a change in either redraws the troop views. A battle
+        /// hides them, so previousPlayerId goes back to -1 until they are shown again.
         /// </summary>
         private int previousCount;
+        private int previousPlayerId = -1;
         private bool highlighted;
         private bool inBattle;
         
@@ -78,6 +79,7 @@ namespace View
             {
                 gridCell.Data.InBattle = false;
                 inBattle = true;
+                previousPlayerId = -1;
                 
                 foreach (GridCellView view in gridCellViews)
                 {
@@ -94,10 +96,11 @@ namespace View
             if (gridCell.Data.PlayerId == -1 || inBattle)
                 return;
 
-            if (gridCell.Data.TroopsCount == previousCount)
+            if (gridCell.Data.TroopsCount == previousCount && gridCell.Data.PlayerId == previousPlayerId)
                 return;
             
             previousCount = gridCell.Data.TroopsCount;
+            previousPlayerId = gridCell.Data.PlayerId;
             
             
             foreach (GridCellView view in gridCellViews)

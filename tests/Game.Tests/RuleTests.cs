@@ -27,11 +27,18 @@ namespace Game.Tests
             Play.Put(3, 0, 0, 3);
             Play.Put(3, 1, 1, 4);
             Play.Put(4, 1, 1, 2);
+            Host.Run(0.1f);
             TroopsBattler.Instance.StartBattle();
             Assert.Equal((0, 0), (Play.At(0, 0).PlayerId, Play.At(0, 0).TroopsCount));
             Assert.Equal((-1, -1), (Play.At(0, 1).PlayerId, Play.At(1, 0).PlayerId));
             Assert.Equal((-1, 1, 2), (Play.At(3, 0).PlayerId, Play.At(3, 1).TroopsCount, Play.At(4, 1).TroopsCount));
             Assert.Equal((2, 8), (Play.Stats(0).Gold, Play.Stats(1).Gold));
+            Host.Run(1f);
+            Transform View(string player) => GridManager.Instance.GetCell(new Vector2Int(4, 1)).transform.Find(player);
+            Assert.True(View("P2").gameObject.activeSelf);
+            Play.Put(4, 1, 0, 2);
+            Host.Run(0.1f);
+            Assert.Equal((true, false), (View("P1").gameObject.activeSelf, View("P2").gameObject.activeSelf));
         }
 
         [Fact]
