@@ -190,7 +190,7 @@ namespace Game.Tests
             Assert.Equal(2, stats.SpawnRate);
             Assert.False(Play.Object("EndScreen").activeSelf);
             Raise(30);
-            Assert.Equal((0, 1, 6, 7), (stats.Gold, stats.EventCount, stats.SpawnRate, stats.Food));
+            Assert.Equal((0, 1, 6, 5, 3), (stats.Gold, stats.EventCount, stats.SpawnRate, stats.Food, stats.Tree));
             Assert.Equal("Player 2 Loses!", Play.Text("WinMessage"));
             Assert.True(Play.Object("EndScreen").activeSelf);
 

@@ -87,13 +87,13 @@ namespace GameLoop.Suspicion
                 
                 statsManager.UpdateStats(new StatElem()
                 {
-                    Type = StatType.EVENT_COUNT,
+                    Type = StatType.FOOD,
                     Count = all
                 }, stats);
                 
                 statsManager.UpdateStats(new StatElem()
                 {
-                    Type = StatType.EVENT_COUNT,
+                    Type = StatType.TREE,
                     Count = all
                 }, stats);
             }
