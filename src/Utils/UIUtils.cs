@@ -26,6 +26,7 @@ namespace Utils
                 // With both anchors centred, sizeDelta equals the real width and height, so the
                 // saved size applies unchanged.
                 childRect.anchorMin = childRect.anchorMax = new Vector2(0.5f, 0.5f);
+                childRect.anchoredPosition = Vector2.zero;
                 childRect.sizeDelta = sizeDelta;
             }
             else

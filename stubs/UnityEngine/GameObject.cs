@@ -143,6 +143,7 @@ namespace UnityEngine
         public Vector2 sizeDelta;
         public Vector2 anchorMin;
         public Vector2 anchorMax;
+        public Vector2 anchoredPosition;
         public Vector2 offsetMin;
         public Vector2 offsetMax;
     }

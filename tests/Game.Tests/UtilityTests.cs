@@ -95,7 +95,7 @@ namespace Game.Tests
             RectTransform Child()
             {
                 var rect = (RectTransform)new GameObject("Child", typeof(RectTransform)).transform;
-                (rect.sizeDelta, rect.localScale, rect.offsetMin) = (new Vector2(30f, 20f), new Vector3(2f, 2f, 1f), Vector2.one);
+                (rect.sizeDelta, rect.localScale, rect.offsetMin, rect.anchoredPosition) = (new Vector2(30f, 20f), new Vector3(2f, 2f, 1f), Vector2.one, Vector2.one);
                 return rect;
             }
 
@@ -107,7 +107,7 @@ namespace Game.Tests
 
             var centred = Child();
             centred.SnapToParent(parent.transform, saveSize: true);
-            Assert.True(centred.anchorMin == new Vector2(0.5f, 0.5f) && centred.sizeDelta == new Vector2(30f, 20f));
+            Assert.True(centred.anchorMin == new Vector2(0.5f, 0.5f) && centred.anchoredPosition == Vector2.zero && centred.sizeDelta == new Vector2(30f, 20f));
         }
 
         [Fact]
