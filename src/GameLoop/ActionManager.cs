@@ -26,8 +26,8 @@ namespace GameLoop
 
         private void Start()
         {
-            statsManager = Singleton<StatsManager>.Instance;
-            gameManager = Singleton<GameManager>.Instance;
+            statsManager = StatsManager.Instance;
+            gameManager = GameManager.Instance;
             // The databases must be initialized before they are grouped by type.
             actionCardDatabase.Initialize();
             actionDatabase.Initialize();

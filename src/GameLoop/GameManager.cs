@@ -41,14 +41,14 @@ namespace GameLoop
 
         private void Start()
         {
-            actionManager = Singleton<ActionManager>.Instance;
-            moveManager = Singleton<MoveManager>.Instance;
-            spawnManager = Singleton<SpawnManager>.Instance;
-            troopsBattler = Singleton<TroopsBattler>.Instance;
-            troopsMerger = Singleton<TroopsMerger>.Instance;
-            characterManager = Singleton<CharacterManager>.Instance;
-            gridManager = Singleton<GridManager>.Instance;
-            enemyAI = Singleton<EnemyAI>.Instance;
+            actionManager = ActionManager.Instance;
+            moveManager = MoveManager.Instance;
+            spawnManager = SpawnManager.Instance;
+            troopsBattler = TroopsBattler.Instance;
+            troopsMerger = TroopsMerger.Instance;
+            characterManager = CharacterManager.Instance;
+            gridManager = GridManager.Instance;
+            enemyAI = EnemyAI.Instance;
 
             // One countdown per player, indexed by PlayerId.
             countDowns = new List<int> { actionOnRound, actionOnRound };

@@ -10,7 +10,7 @@ namespace GameLoop
 
         private void Start()
         {
-            gameManager = Singleton<GameManager>.Instance;
+            gameManager = GameManager.Instance;
         }
 
         /// <summary>

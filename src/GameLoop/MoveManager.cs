@@ -32,10 +32,10 @@ namespace GameLoop
 
         private void Start()
         {
-            gridManager = Singleton<GridManager>.Instance;
-            arrowRenderer = Singleton<ArrowRenderer>.Instance;
-            characterManager = Singleton<CharacterManager>.Instance;
-            gameManager = Singleton<GameManager>.Instance;
+            gridManager = GridManager.Instance;
+            arrowRenderer = ArrowRenderer.Instance;
+            characterManager = CharacterManager.Instance;
+            gameManager = GameManager.Instance;
         }
 
         public void ShowMove(CharacterStats stats)

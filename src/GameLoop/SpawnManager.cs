@@ -32,11 +32,11 @@ namespace GameLoop
 
         private void Start()
         {
-            gridManager = Singleton<GridManager>.Instance;
-            characterManager = Singleton<CharacterManager>.Instance;
-            arrowRenderer = Singleton<ArrowRenderer>.Instance;
-            statsManager = Singleton<StatsManager>.Instance;
-            gameManager = Singleton<GameManager>.Instance;
+            gridManager = GridManager.Instance;
+            characterManager = CharacterManager.Instance;
+            arrowRenderer = ArrowRenderer.Instance;
+            statsManager = StatsManager.Instance;
+            gameManager = GameManager.Instance;
         }
 
         public void ShowSpawn(CharacterStats stats)

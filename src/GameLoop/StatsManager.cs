@@ -22,9 +22,9 @@ namespace GameLoop
             // Clears all LeanTween tweens, including ones started by other objects before this
             // Start.
             LeanTween.reset();
-            characterManager = Singleton<CharacterManager>.Instance;
-            moveManager = Singleton<MoveManager>.Instance;
-            suspicionManager = Singleton<Suspicion.SuspicionManager>.Instance;
+            characterManager = CharacterManager.Instance;
+            moveManager = MoveManager.Instance;
+            suspicionManager = Suspicion.SuspicionManager.Instance;
 
             for (int i = 0; i < StatBlockViews.Count; i++)
             {

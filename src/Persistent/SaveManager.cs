@@ -17,7 +17,7 @@ namespace Persistent
         {
             base.Awake();
 
-            gridManager = Singleton<GridManager>.Instance;
+            gridManager = GridManager.Instance;
         }
 
 

@@ -26,7 +26,7 @@ namespace Scenes
         {
             base.Awake();
             
-            transitionManager = Singleton<TransitionManager>.Instance;
+            transitionManager = TransitionManager.Instance;
         }
 
         public void LoadMap()

@@ -8,7 +8,7 @@ namespace Scenes
     /// <summary>
     /// Fades a full-screen CanvasGroup around scene loads. Only one load can run at a time.
     /// </summary>
-    public class TransitionManager : Utils.Singleton<TransitionManager>
+    public class TransitionManager : Singleton<TransitionManager>
     {
         [SerializeField]
         private CanvasGroup fadeGroup;

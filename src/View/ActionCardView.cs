@@ -23,7 +23,7 @@ namespace View
 
         private void Start()
         {
-            actionManager = Singleton<ActionManager>.Instance;
+            actionManager = ActionManager.Instance;
         }
 
         public void Init(ActionCard actionCard, CharacterStats characterStats)

@@ -30,7 +30,7 @@ namespace View
 
         private void OnEnable()
         {
-            statTemplateManager = Singleton<StatTemplateManager>.Instance;
+            statTemplateManager = StatTemplateManager.Instance;
         }
 
         public void Init(ActionElem actionElem, ActionView view, CharacterStats characterStats)

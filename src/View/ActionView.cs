@@ -37,7 +37,7 @@ namespace View
         
         private void Start()
         {
-            actionManager = Singleton<ActionManager>.Instance;
+            actionManager = ActionManager.Instance;
         }
 
         public void Init(ActionBase action, CharacterStats stats)

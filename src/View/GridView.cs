@@ -44,8 +44,8 @@ namespace View
         
         private void Start()
         {
-            spawnManager = Singleton<SpawnManager>.Instance;
-            moveManager = Singleton<MoveManager>.Instance;
+            spawnManager = SpawnManager.Instance;
+            moveManager = MoveManager.Instance;
         }
 
         public void Highlight(bool highlighted)

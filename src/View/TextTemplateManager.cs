@@ -9,7 +9,7 @@ namespace View
     /// Replaces {key} placeholders with values from the inspector token list. The table is filled
     /// in Start.
     /// </summary>
-    public class TextTemplateManager: Utils.Singleton<TextTemplateManager>
+    public class TextTemplateManager: Singleton<TextTemplateManager>
     {
         [Serializable]
         public struct TextToken

@@ -19,7 +19,7 @@ namespace Scenes.Scenes
         private void Start()
         {
             // Loads the start scene directly, without fading out first.
-            Singleton<TransitionManager>.Instance.TransitionToScene(startScene, false);
+            TransitionManager.Instance.TransitionToScene(startScene, false);
         }
     }
 }
