@@ -63,9 +63,9 @@ namespace DentedPixel {
 			// When every item is active, the oldest is handed out again while still in use.
 			// Without the queue, this returns null.
 			if (oldestItems != null) {
-				GameObject gaa = oldestItems.Dequeue();
-				oldestItems.Enqueue(gaa);
-				return gaa;
+				GameObject oldest = oldestItems.Dequeue();
+				oldestItems.Enqueue(oldest);
+				return oldest;
 			}
 			return null;
 		}

@@ -68,10 +68,10 @@ namespace Enemy
         public void ChooseAction()
         {
             var type = actionCardTypes.GetRandom();
-            var statsElems = actions[type].GetRandom().Elems.GetRandom();
+            var actionElem = actions[type].GetRandom().Elems.GetRandom();
             var stats = characterManager.GetStatsByPlayerId(PlayerId);
 
-            statsManager.UpdateStats(statsElems, stats);
+            statsManager.UpdateStats(actionElem, stats);
         }
 
         /// <summary>

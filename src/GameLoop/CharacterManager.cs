@@ -43,9 +43,9 @@ namespace GameLoop
                 currentPlayer = 0;
             }
 
-            foreach (var highLight in highlights)
+            foreach (var highlight in highlights)
             {
-                highLight.SetActive(false);
+                highlight.SetActive(false);
             }
 
             // Highlights are indexed like players, so the list needs one entry per player.

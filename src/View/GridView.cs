@@ -110,9 +110,9 @@ namespace View
 
             // PlayerId indexes gridCellViews directly, so the list needs one view per player id,
             // in id order.
-            var view1 = gridCellViews[gridCell.Data.PlayerId];
-            view1.gameObject.SetActive(true);
-            view1.Data = gridCell.Data;
+            var playerView = gridCellViews[gridCell.Data.PlayerId];
+            playerView.gameObject.SetActive(true);
+            playerView.Data = gridCell.Data;
         }
 
         /// <summary>

@@ -167,7 +167,7 @@ namespace Map.Locations.Grid.Locations.Grid
             UpdateVisual(pos, cells[pos].Data);
         }
 
-        private void UpdateVisual(Vector2Int pos, LocationData locationCardData)
+        private void UpdateVisual(Vector2Int pos, LocationData locationData)
         {
         }
 
