@@ -206,7 +206,7 @@ namespace GameLoop
                 winMessage.gameObject.SetActive(true);
                 var winnerId = currentStats.PlayerId == 0 ? 1 : 0;
                 winMessage.text = $"Player {winnerId + 1} Wins!";
-                endScreen.gameObject.SetActive(true);
+                endScreen.SetActive(true);
             }
 
             // The game carries on to the next turn even after the end screen is shown.
@@ -216,7 +216,7 @@ namespace GameLoop
         public void Lose(int playerId)
         {
             winMessage.gameObject.SetActive(true);
-            endScreen.gameObject.SetActive(true);
+            endScreen.SetActive(true);
             // Ids are zero-based, so 1 is added for display.
             winMessage.text = $"Player {playerId + 1} Loses!";
         }

@@ -52,8 +52,7 @@ namespace Persistent
         {
             // JsonUtility only handles public or [Serializable] fields, so TSave must be built
             // from those.
-            var data = JsonUtility.FromJson<TSave>(File.ReadAllText(GetSavePath()));
-            return data;
+            return JsonUtility.FromJson<TSave>(File.ReadAllText(GetSavePath()));
         }
 
         private void SaveJson(TSave data)

@@ -61,7 +61,7 @@ namespace View
                     string hex = ColorUtility.ToHtmlStringRGB(decreaseColor);
                     text.text += $"<color=#{hex}>";
                 }
-                text.text += $"{elem.Count.ToString()}</color>";
+                text.text += $"{elem.Count}</color>";
                 text.text += $" {statTemplateManager.GetToken(elem.Type)}";
             }
         }

@@ -75,7 +75,7 @@ namespace View
             
             // The flag is consumed (set back to false) so a battle starts the effect once.
             // inBattle holds off troop updates until BattleWithDelay ends.
-            if (gridCell.Data.InBattle == true)
+            if (gridCell.Data.InBattle)
             {
                 gridCell.Data.InBattle = false;
                 inBattle = true;
